@@ -49,8 +49,8 @@ public class AdManager : MonoBehaviour
     {
         AdUtil.Instance.Init();
 
-        selfClueAd_Image.gameObject.GetComponent<Button>().onClick.AddListener(Btn_SelfBottmBanner);
-        selfBannerAd_Image.gameObject.GetComponent<Button>().onClick.AddListener(Btn_SelfCenterBanner);
+        selfClueAd_Image.gameObject.GetComponent<Button>().onClick.AddListener(Btn_SelfCenterBanner);
+        selfBannerAd_Image.gameObject.GetComponent<Button>().onClick.AddListener(Btn_SelfBottmBanner);
         selfClueObj.gameObject.GetComponent<Button>().onClick.AddListener(Btn_BgTouch);
     }
 
@@ -189,7 +189,7 @@ public class AdManager : MonoBehaviour
     public void ShowBannerAd(bool isDisplayForced = false)
     {
         // The Local SDK type turns off every banner, square and interstitial call.
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             return;
         }
@@ -219,7 +219,7 @@ public class AdManager : MonoBehaviour
 
     public void HideBannerAd()
     {
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             return;
         }
@@ -234,7 +234,7 @@ public class AdManager : MonoBehaviour
 
     public void ShowClueAd(bool isDisplayForced = false)
     {
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             return;
         }
@@ -259,7 +259,7 @@ public class AdManager : MonoBehaviour
 
     public void HideClueAd()
     {
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             return;
         }
@@ -276,7 +276,7 @@ public class AdManager : MonoBehaviour
     /// </summary>
 	public void ShowInterstitialAd_WaitTime(bool isDisplayForced = false)
     {
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             return;
         }
@@ -289,7 +289,7 @@ public class AdManager : MonoBehaviour
 
     public void ShowInterstitialAd(bool isDisplayForced = false)
     {
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             return;
         }
@@ -302,7 +302,7 @@ public class AdManager : MonoBehaviour
 
     public void ShowRewardAd(System.Action<bool> action, bool isDisplayForced = false)//原生奖励
     {
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             // On Local the reward is granted at once with success, so Local games never block on
             // reward ads.
@@ -320,7 +320,7 @@ public class AdManager : MonoBehaviour
 
     public bool IsRewardAdOk()
     {
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             return true;
         }
@@ -330,7 +330,7 @@ public class AdManager : MonoBehaviour
 
     public void ShowRewardAd2(bool isDisplayForced = false)//原生奖励2
     {
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             return;
         }
@@ -343,23 +343,41 @@ public class AdManager : MonoBehaviour
     //没有横广告 显示自己的横广告
     private void ShowSelfBottmBanner()
     {
+        if (m_BottmBannerSprite.Length == 0)
+        {
+            return;
+        }
+        // Each show takes the next sprite, wrapping round.
+        BottmbannerIndex = bottmBannerShowCount % m_BottmBannerSprite.Length;
+        bottmBannerShowCount++;
+        selfBannerAd_Image.sprite = m_BottmBannerSprite[BottmbannerIndex];
+        selfBannerAd_Image.SetActive(true);
     }
 
     //没有方形广告 显示自己的方形
     private void ShowSelfCenterBanner()
     {
-      
+        if (m_CenterBannerSprite.Length == 0)
+        {
+            return;
+        }
+        CenterbannerIndex = (CenterbannerIndex + 1) % m_CenterBannerSprite.Length;
+        selfClueAd_Image.sprite = m_CenterBannerSprite[CenterbannerIndex];
+        selfClueAd_Image.SetActive(true);
     }
 
     //点击自己的横条广告
     private void Btn_SelfBottmBanner()
     {
+        GameAnalysis.ClickMoreGame(BottmbannerIndex);
+        Application.OpenURL(AppConst.MoreGameURL);
     }
 
     //点击自己的方形广告
     private void Btn_SelfCenterBanner()
     {
-       
+        GameAnalysis.ClickMoreGame(CenterbannerIndex);
+        Application.OpenURL(AppConst.MoreGameURL);
     }
 
     public void Btn_BgTouch()
@@ -378,7 +396,7 @@ public class AdManager : MonoBehaviour
     {
         // Returns false during a purchase, during an interstitial, before the TT SDK is ready, or
         // while the offline dialog is up; Local always returns true.
-        if (NorvarioSDK.SdkType() == SdkType.Local)
+        if (NorvarioSDK.SdkType() == IAPTYPE.Local)
         {
             return true;
         }

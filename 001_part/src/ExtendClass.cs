@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using DG.Tweening;
 
 /// <summary>
 /// Extension helpers for UI components; each one writes to the component's own GameObject or
@@ -110,4 +111,56 @@ public static class ExtendClass
         }
     }
 
+    public static void SetText(this Text Text, TextID ID)
+    {
+        Text.text = LanguageManager.Instance.GetText(((int)ID).ToString());
+    }
+
+    public static RectTransform GetRectTransform(this Component componet)
+    {
+        return componet.transform as RectTransform;
+    }
+
+    /// <summary>
+    /// Shown at once; RaycastTarget says whether it takes clicks.
+    /// </summary>
+    public static void Visiable(this Graphic componet, bool RaycastTarget = true)
+    {
+        Color color = componet.color;
+        color.a = 1;
+        componet.color = color;
+        componet.raycastTarget = RaycastTarget;
+        componet.gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// Hidden at once.
+    /// </summary>
+    public static void InVisiable(this Graphic componet, bool RaycastTarget = false)
+    {
+        componet.raycastTarget = RaycastTarget;
+        componet.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Fades in over half a second; the tween is returned so it can join a Sequence.
+    /// </summary>
+    public static Tween Show(this Graphic componet, bool RaycastTarget = true)
+    {
+        Color color = componet.color;
+        color.a = 0;
+        componet.color = color;
+        componet.raycastTarget = RaycastTarget;
+        componet.gameObject.SetActive(true);
+        return componet.DOFade(1, 0.5f);
+    }
+
+    /// <summary>
+    /// Fades out over half a second, then is hidden.
+    /// </summary>
+    public static Tween Hide(this Graphic componet, bool RaycastTarget = false)
+    {
+        componet.raycastTarget = RaycastTarget;
+        return componet.DOFade(0, 0.5f).OnComplete(() => componet.gameObject.SetActive(false));
+    }
 }

@@ -98,7 +98,7 @@ public static class GameAnalysis
     private static string m_NowBuyOrderId;
     public static void IAPBuyProduct_Analysis(int ID, Action<bool, IAPResult> paySuccess)
     {
-        if (NorvarioSDK.SdkType() == BuyType.AssetBench)
+        if (NorvarioSDK.SdkType() == IAPTYPE.AssetBench)
         {
             int BuyNum = IAPManager.Instance.GetBuyNumByID(ID);
             IAPResult result = new IAPResult();

@@ -35,14 +35,14 @@ public class GameManager : MonoBehaviour
 
     public void Init()
     {
+        // UIRoot must exist before the data and the managers below, because they read
+        // UIRoot.Instance for their panels and canvas, and a corrupt save is reported through it.
+        Instantiate(AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, "UIRoot")).GetComponent<UIRoot>().Init();
         GameDataManager.Init();
         // Mission 0 is always marked as reached, so the start screen has at least one playable
         // level even on a fresh install.
         GameDataManager.SaveSetting("Mission0", "1");
 
-        // UIRoot must exist before the managers below, because they read UIRoot.Instance for their
-        // panels and canvas.
-        Instantiate(AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, "UIRoot")).GetComponent<UIRoot>().Init();
         WindowManager.Instance.Init();
         MissionManager.Instance.Init();
         SoundManager.Instance.Init();
@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
         GameDataManager.IsBuyAd = false;
         // The reward-ad check is delayed two seconds so the ad SDK started just above has time to
         // initialise.
-        DelayCallAction.Instance.DelayAction(2.0f, () => {
+        CoroutineManager.Instance.DelayStart(2.0f, () => {
             AdManager.Instance.IsRewardAdOk();
 
         });
@@ -146,7 +146,7 @@ public class GameManager : MonoBehaviour
             GameDataManager.SaveSetting("InstallTime", t.ToString());
             GameDataManager.SaveSetting("SaveInstallTime", "1");
             GameDataManager.Gold = 3;
-            DelayCallAction.Instance.DelayAction(3.0f, () =>
+            CoroutineManager.Instance.DelayStart(3.0f, () =>
             {
                 GameAnalysis.FirstFreeGold(3);
             });

@@ -16,7 +16,7 @@ public static class SDK_Init
         BuglyAgent.ConfigDefault(curChannelName, null, null, 0);
         BuglyAgent.InitWithAppId("YOUR_BUGLY_APP_ID");
         //延迟2秒激活
-        DelayCallAction.Instance.DelayStart(2f, delegate
+        CoroutineManager.Instance.DelayStart(2f, delegate
         {
             BuglyAgent.EnableExceptionHandler();
             BuglyAgent.PrintLog(LogSeverity.LogInfo, "Init the bugly sdk");

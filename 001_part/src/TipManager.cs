@@ -71,7 +71,7 @@ public class TipManager : MonoBehaviour
         {
             // A missing or unreadable save throws here and is only logged; m_GameTips is then
             // replaced by an empty list below.
-            m_GameTips = JsonUtility.FromJson<Serialization<string>>(savedGameTip).ToList();
+            m_GameTips = JsonUtility.FromJson<SerializationList<string>>(savedGameTip).ToList();
 
             //比较
             m_GameTips.Sort((a, b) =>
@@ -224,7 +224,7 @@ public class TipManager : MonoBehaviour
 
             // The whole list is written on each new purchase, so the file always holds every
             // unlocked ID.
-            string saveData = JsonUtility.ToJson(new Serialization<string>(m_GameTips));
+            string saveData = JsonUtility.ToJson(new SerializationList<string>(m_GameTips));
             FileManager.WriteFile(GameTipSavePath, saveData);
         }
 

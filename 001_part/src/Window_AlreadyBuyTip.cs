@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using StringScripts;
 using System.Collections.Generic;
 
 public class Window_AlreadyBuyTip : WindowBase

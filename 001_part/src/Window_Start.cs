@@ -38,7 +38,7 @@ public class Window_Start : WindowBase
     private void Start()
     {
 
-        DelayCallAction.Instance.DelayAction(1f, () =>
+        CoroutineManager.Instance.DelayStart(1f, () =>
         {
 
             LorroFen_SDK.CheckPay((value1, value2) =>

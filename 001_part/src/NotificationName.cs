@@ -1,0 +1,5 @@
+public enum NotificationName
+{
+    RefreshGlod,
+    RefreshLanguage,
+}
