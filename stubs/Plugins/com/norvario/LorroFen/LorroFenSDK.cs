@@ -1,14 +1,22 @@
 // Stand-in for the LorroFen SDK's Java side on Android, reached through AndroidJavaObject. It
-// answers as the native side does, by SendMessage to the LorroFenSDK object: pay and checkPay
+// answers as the native side does, by SendMessage to the LorroFenSDK object (next frame): pay and checkPay
 // answer unpaid (never a product id), a video ad rewards, exit answers.
+using System.Collections;
 using UnityEngine;
 
 namespace com.norvario.LorroFen
 {
     public class LorroFenSDK
     {
+        /// <summary>As the native side, the reply reaches the LorroFenSDK object on the next frame.</summary>
         static void Reply(string method, string text)
         {
+            GameObject.Find("LorroFenSDK").GetComponent<MonoBehaviour>().StartCoroutine(Send(method, text));
+        }
+
+        static IEnumerator Send(string method, string text)
+        {
+            yield return null;
             GameObject.Find("LorroFenSDK").SendMessage(method, text);
         }
 
