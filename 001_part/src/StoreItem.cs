@@ -121,7 +121,7 @@ public class StoreItem : MonoBehaviour
             if (m_TimeLeft > 0 && timeNow > 0)
             {
                 System.TimeSpan span = new System.TimeSpan(0, 0, 0, timeNow);
-                mTimeText.text = string.Format("{0:hh:mm:ss}", span);
+                mTimeText.text = string.Format("{0:hh\\:mm\\:ss}", span);
             }
             else
             {
