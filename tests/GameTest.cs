@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
         IAPManager.Instance.AnswerPaid = false;
         AdUtil.IsBuyAd = false;
         AdUtil.Instance.BannerReady = AdUtil.Instance.CubeReady = AdUtil.Instance.InterstitialReady = AdUtil.Instance.RewardReady = true;
+        GameDataManager.unLockCount = 0;
         Application.logMessageReceived += OnLog;
     }
 

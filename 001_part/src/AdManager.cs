@@ -348,8 +348,8 @@ public class AdManager : MonoBehaviour
             return;
         }
         // Each show takes the next sprite, wrapping round.
-        BottmbannerIndex = bottmBannerShowCount % m_BottmBannerSprite.Length;
         bottmBannerShowCount++;
+        BottmbannerIndex = bottmBannerShowCount % m_BottmBannerSprite.Length;
         selfBannerAd_Image.sprite = m_BottmBannerSprite[BottmbannerIndex];
         selfBannerAd_Image.SetActive(true);
     }
