@@ -14,6 +14,15 @@ public static class Program
     public static int Main()
     {
         Console.OutputEncoding = Encoding.UTF8;
+        // The host's settings: the save folder, and the device's platform, language and network.
+        string value = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
+        if (!string.IsNullOrEmpty(value)) Application.persistentDataPath = value;
+        value = Environment.GetEnvironmentVariable("PLATFORM");
+        if (!string.IsNullOrEmpty(value)) Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), value);
+        value = Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE");
+        if (!string.IsNullOrEmpty(value)) Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), value);
+        value = Environment.GetEnvironmentVariable("INTERNET_REACHABILITY");
+        if (!string.IsNullOrEmpty(value)) Application.internetReachability = (NetworkReachability)Enum.Parse(typeof(NetworkReachability), value);
         new GameObject("GameManager").AddComponent<GameManager>();
         RunSeconds(1);
         string line;

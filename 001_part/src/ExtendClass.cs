@@ -147,11 +147,10 @@ public static class ExtendClass
     /// </summary>
     public static Tween Show(this Graphic componet, bool RaycastTarget = true)
     {
+        componet.Visiable(RaycastTarget);
         Color color = componet.color;
         color.a = 0;
         componet.color = color;
-        componet.raycastTarget = RaycastTarget;
-        componet.gameObject.SetActive(true);
         return componet.DOFade(1, 0.5f);
     }
 

@@ -27,16 +27,14 @@ namespace UnityEngine
 
         public static event Action<string, string, LogType> logMessageReceived;
 
-        /// <summary>The save folder: PERSISTENT_DATA_PATH when set, else a folder in the user's data.</summary>
+        /// <summary>The save folder: a folder in the user's data unless the host or a test sets it.</summary>
         public static string persistentDataPath
         {
             get
             {
                 if (s_PersistentDataPath == null)
                 {
-                    s_PersistentDataPath = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
-                    if (string.IsNullOrEmpty(s_PersistentDataPath))
-                        s_PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityGame");
+                    s_PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UnityGame");
                 }
                 Directory.CreateDirectory(s_PersistentDataPath);
                 return s_PersistentDataPath;
