@@ -85,6 +85,16 @@ public abstract class GameTest : IDisposable
         Frames(1);
     }
 
+    /// <summary>An address on a free loopback port.</summary>
+    protected static string LoopbackUrl()
+    {
+        var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        port.Start();
+        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)port.LocalEndpoint).Port + "/";
+        port.Stop();
+        return url;
+    }
+
     protected static bool Active(string path) { return GameObject.Find(path) != null; }
 
     protected static T Window<T>(WindowName name) where T : WindowBase { return WindowManager.Instance.GetWindow<T>(name); }

@@ -51,10 +51,7 @@ public class HelperTests : GameTest
         Assert.NotNull(reply);
         Assert.NotEqual("OverTime!", reply);
 
-        var port = new TcpListener(IPAddress.Loopback, 0);
-        port.Start();
-        url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-        port.Stop();
+        url = LoopbackUrl();
         var listener = new HttpListener();
         listener.Prefixes.Add(url);
         listener.Start();

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -133,10 +132,7 @@ public class StartScreenTests : GameTest
     [Fact]
     public void GiftKeyGrantsTheGoldTheServerRepliesOrShowsFailure()
     {
-        var port = new TcpListener(IPAddress.Loopback, 0);
-        port.Start();
-        string prefix = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-        port.Stop();
+        string prefix = LoopbackUrl();
         using (var server = new HttpListener())
         {
             server.Prefixes.Add(prefix);

@@ -69,9 +69,6 @@ namespace DG.Tweening
             }
         }
 
-        public bool IsPlaying() { return m_Playing && !m_Complete && !m_Killed; }
-        public void Kill() { m_Killed = true; }
-
         internal static float Eased(Ease ease, float p)
         {
             return ease == Ease.Linear ? p : p * (2 - p);

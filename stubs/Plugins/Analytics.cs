@@ -91,6 +91,5 @@ namespace MiniJSON
     public static class Json
     {
         public static string Serialize(object obj) { return Newtonsoft.Json.JsonConvert.SerializeObject(obj); }
-        public static object Deserialize(string json) { return Newtonsoft.Json.JsonConvert.DeserializeObject(json); }
     }
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { Debug.Log("[sound] " + (clip == null ? "none" : clip.name)); }
     }
 
@@ -92,8 +91,6 @@ namespace UnityEngine
         {
             return new AssetBundleRequest { asset = LoadAsset(name, typeof(T)), isDone = true };
         }
-
-        public void Unload(bool unloadAllLoadedObjects) { m_Loaded.Clear(); }
     }
 
     public static class Resources

@@ -211,7 +211,6 @@ namespace UnityEngine
         internal override bool IsDestroyed { get { return m_Destroyed || m_GameObject == null || m_GameObject.m_Destroyed; } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
     }
@@ -261,7 +260,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform m_Parent;
         [NonSerialized] internal List<Transform> m_Children = new List<Transform>();
@@ -274,7 +273,6 @@ namespace UnityEngine
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
-        public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
@@ -301,7 +299,6 @@ namespace UnityEngine
 
         public void SetAsLastSibling() { Move(int.MaxValue); }
         public void SetAsFirstSibling() { Move(0); }
-        public int GetSiblingIndex() { return m_Parent == null ? FrameLoop.s_Roots.IndexOf(gameObject) : m_Parent.m_Children.IndexOf(this); }
 
         void Move(int index)
         {
