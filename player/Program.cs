@@ -17,7 +17,7 @@ public static class Program
         // The host's settings: the save folder, and the device's platform, language and network.
         string value = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
         if (!string.IsNullOrEmpty(value)) Application.persistentDataPath = value;
-        value = Environment.GetEnvironmentVariable("PLATFORM");
+        value = Environment.GetEnvironmentVariable("DEVICE_PLATFORM");
         if (!string.IsNullOrEmpty(value)) Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), value);
         value = Environment.GetEnvironmentVariable("SYSTEM_LANGUAGE");
         if (!string.IsNullOrEmpty(value)) Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), value);
@@ -94,11 +94,15 @@ public static class Program
         RunFrames((int)Math.Round(seconds / FrameTime));
     }
 
+    /// <summary>Runs frames paced at 30 a second of real time.</summary>
     static void RunFrames(int count)
     {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         for (int i = 0; i < count && !FrameLoop.QuitRequested; i++)
         {
             FrameLoop.Run(FrameTime);
+            int ahead = (int)((i + 1) * FrameTime * 1000 - clock.ElapsedMilliseconds);
+            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
         }
     }
 
