@@ -44,28 +44,33 @@ public class MissionTests : GameTest
     public void Mission1OperationsFollowTheirRules()
     {
         Launch();
-        EnterMission(0, "M1Knife", "M1Rag");
+        EnterMission(0, "M1DoorHand", "M1Knife", "M1Rag", "M1Shovel");
         var mission = (Mission1)MissionManager.Instance.m_MissionNow;
+        Select("M1DoorHand");
         Send("Mission1(Clone)", "Btn_Operation", "SetM1DoorHand");
         Assert.True(mission.m_SetDoorHandImage.gameObject.activeSelf);
         Assert.True(GameDataManager.GetOpreationData("SetM1DoorHand"));
+        Assert.False(Active("M1DoorHand"));
 
         Select("M1Knife");
         Send("Mission1(Clone)", "Btn_Operation", "CutM1Brand");
         Assert.True(Active("M1Knife"));
         Send("Mission1(Clone)", "Btn_Operation", "CutM1Turnip");
-        Select("M1Knife");
+        Assert.True(GameDataManager.GetOpreationData("CutM1Turnip") && Active("M1Knife"));
         Send("Mission1(Clone)", "Btn_Operation", "CutM1Brand");
         Assert.False(Active("M1Knife"));
 
+        Select("M1Rag");
         for (int i = 1; i <= 3; i++) Send("Mission1(Clone)", "Btn_Operation", "CleanM1Dish" + i);
         Assert.True(Active("M1Rag"));
         Send("Mission1(Clone)", "Btn_Operation", "CleanM1Dish4");
         Assert.False(Active("M1Rag"));
         Assert.DoesNotContain("M1Rag", GameDataManager.m_BagData);
 
+        Select("M1Shovel");
         Send("Mission1(Clone)", "Btn_Operation", "ShovelM1Earth");
         Assert.True(mission.m_ShovelImage.gameObject.activeSelf);
+        Assert.Equal(new string[0], GameDataManager.m_BagData);
         Seconds(1.6f);
         Assert.False(mission.m_ShovelImage.gameObject.activeSelf);
         Assert.Equal(new Vector2(-137, -98), mission.m_ShovelImage.rectTransform.anchoredPosition);
@@ -87,6 +92,34 @@ public class MissionTests : GameTest
         Assert.False(Active("Mission1(Clone)"));
         Assert.True(GameDataManager.GetSetttingData("Mission1Finish", false));
         Assert.True(GameDataManager.GetSetttingData("Mission1", false));
+    }
+
+    [Fact]
+    public void AZoneClickedWithTheWrongItemOrNoneChangesNothing()
+    {
+        Launch();
+        EnterMission(0, "M1DoorHand", "M1Knife");
+        Send("Mission1(Clone)", "Btn_Operation", "SetM1DoorHand");
+        Select("M1Knife");
+        Send("Mission1(Clone)", "Btn_Operation", "SetM1DoorHand");
+        Assert.False(GameDataManager.GetOpreationData("SetM1DoorHand"));
+        Assert.False(((Mission1)MissionManager.Instance.m_MissionNow).m_SetDoorHandImage.gameObject.activeSelf);
+        Assert.True(Active("M1DoorHand") && Bag.IsSelect("M1Knife"));
+    }
+
+    [Fact]
+    public void TheMouseHoleKeyShowsOnReopeningBeforeTheMouseRunsOut()
+    {
+        Launch();
+        EnterMission(0, "M1MouseTrap");
+        Send("Mission1(Clone)", "Btn_OpenPop", "Pop1MouseHole");
+        Select("M1MouseTrap");
+        Send("Pop1MouseHole", "Btn_SetMouseTrip");
+        Click("Window_Chat");
+        Send("Pop1MouseHole", "Btn_Close");
+        Send("Mission1(Clone)", "Btn_OpenPop", "Pop1MouseHole");
+        Assert.True(Active("Pop1MouseHole/Key") && !Active("Pop1MouseHole/Brick"));
+        Assert.True(Find("Pop1MouseHole/Key").GetComponent<Image>().raycastTarget);
     }
 
     [Fact]
@@ -115,6 +148,9 @@ public class MissionTests : GameTest
         Assert.Equal("The trap is set. Now wait for the mouse.", Text("Window_Chat/Content"));
         Click("Window_Chat");
         Assert.True(GameDataManager.GetOpreationData("WatchChat21"));
+        Assert.False(Active("Pop1MouseHole/Key"));
+        Seconds(5);
+        Assert.True(Active("Pop1MouseHole/Key") && Find("Pop1MouseHole/Key").GetComponent<Image>().raycastTarget);
         Send("Pop1MouseHole", "Btn_GetKey");
         Assert.True(Active("M1Key"));
         Assert.True(GameDataManager.GetOpreationData("GetM1Key"));
@@ -176,13 +212,17 @@ public class MissionTests : GameTest
         Assert.True(Active("Window_Common"));
         Assert.Equal(0, Window<Window_Anim>(WindowName.Window_Anim).transform.childCount);
 
+        foreach (var item in new[] { "M2Button", "M2Knife", "M2Lollipop", "M2BirdFood" }) Send("Mission2(Clone)", "Btn_GetItem", item);
         float biscuit = Pos("Biscuit0").x;
+        Select("M2Button");
         Send("Mission2(Clone)", "Btn_Operation", "SetM2Button");
+        Assert.False(Active("M2Button"));
         Seconds(1.5f);
         Assert.True(Pos("Biscuit0").x > biscuit);
         Send("Mission2(Clone)", "Btn_Operation", "OpenM2WindMill");
         Seconds(1);
         Assert.True(Find("WindMill").transform.localEulerAngles.z < -60);
+        Select("M2Knife");
         Send("Mission2(Clone)", "Btn_Operation", "CutM2Rope");
         Assert.True(Active("Knife"));
         Seconds(1.2f);
@@ -193,9 +233,12 @@ public class MissionTests : GameTest
         Assert.Equal(250f, Find("Bucket").GetComponent<RectTransform>().sizeDelta.y, 0);
         Seconds(1.1f);
         Assert.Equal(150f, Find("Bucket").GetComponent<RectTransform>().sizeDelta.y, 0);
+        Select("M2Lollipop");
         Send("Mission2(Clone)", "Btn_Operation", "SetM2Lollipop");
         Assert.Equal(0, Find("RopeDown").GetComponent<Image>().fillAmount);
+        Select("M2BirdFood");
         Send("Mission2(Clone)", "Btn_Operation", "SetM2BirdFood");
+        Assert.Equal(new string[0], GameDataManager.m_BagData);
         Seconds(2.1f);
         Assert.Equal(1, Find("RopeDown").GetComponent<Image>().fillAmount);
         Assert.Equal(new Vector2(157, 21.5f), Pos("Bird"));

@@ -18,6 +18,11 @@ public class MissionBase : MonoBehaviour
     /// </summary>
     public bool m_CloseDestroy;
 
+    /// <summary>
+    /// The operation zones that need an item selected in the bag.
+    /// </summary>
+    public OperationItem[] m_OperationItems;
+
     private PopBase[] m_Pops;
 
     /// <summary>
@@ -46,14 +51,25 @@ public class MissionBase : MonoBehaviour
 
     /// <summary>
     /// Saves the operation, then runs the mission's handler of that name, after its "Pre" handler
-    /// where there is one; an operation with no handler is only saved.
+    /// where there is one; an operation with no handler is only saved. A zone that needs an item
+    /// acts only while that item is selected, and then uses it up where the zone says so.
     /// </summary>
     public void Btn_Operation(string OperationName)
     {
         SoundManager.Instance.PlayEffect(SoundName.button);
+        Window_Bag bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
+        OperationItem item = System.Array.Find(m_OperationItems, x => x.m_OperationName == OperationName);
+        if (item != null && !bag.IsSelect(item.m_ItemName))
+        {
+            return;
+        }
         RunHandler("Pre" + OperationName);
         GameDataManager.SaveOperationData(OperationName);
         RunHandler(OperationName);
+        if (item != null && item.m_UseItem)
+        {
+            bag.UseItem(true);
+        }
     }
 
     void RunHandler(string HandlerName)
@@ -84,4 +100,15 @@ public class MissionBase : MonoBehaviour
             }
         }
     }
+}
+
+/// <summary>
+/// 操作区域所需的道具: the item selected for the operation, and whether the zone uses it up.
+/// </summary>
+[System.Serializable]
+public class OperationItem
+{
+    public string m_OperationName;
+    public string m_ItemName;
+    public bool m_UseItem;
 }

@@ -88,6 +88,7 @@ public class Pop1MouseHole : PopBase
             m_SetMouseTripImage.Show();
             m_BrandImage.Show();
             m_SetTrigger.raycastTarget = false;
+            StartCoroutine(WaitForMouse());
             // Chat 21 follows placing the trap.
             Window_Chat.ChargeStartChat("21", true);
         }
