@@ -171,6 +171,7 @@ public class GoldTests : GameTest
         Assert.Equal("Unlock for 2 gold?", Text("Window_CW/Content"));
         Send("Window_CW", "Btn_Confirm");
         Assert.Equal(1, GameDataManager.Gold);
+        Assert.Equal("1", tips.m_GoldCountText.text);
         Assert.False(item.m_LockGo.activeSelf);
         Assert.Equal("Level0Tip0", tips.m_TipPic.sprite.name);
         Assert.Equal(400f / 300f, tips.m_TipPic.GetComponent<AspectRatioFitter>().aspectRatio, 3);

@@ -121,10 +121,15 @@ public class LaunchTests : GameTest
             Assert.Equal("", AdConst.APP_ID);
             Assert.Equal(60, AdConst.NormalAdCd);
             Assert.Equal(2, AdConst.VungleAdIds.Length);
+            File.WriteAllText(file, "{\"APP_ID\": \"partial\"}");
+            AdConst.InitAdConfig();
+            Assert.Equal("partial", AdConst.APP_ID);
+            Assert.Equal(60, AdConst.NormalAdCd);
+            Assert.Equal(2, AdConst.VungleAdIds.Length);
         }
         finally
         {
-            File.Move(file + ".off", file);
+            File.Move(file + ".off", file, true);
         }
     }
 }

@@ -14,6 +14,7 @@ public class StartScreenTests : GameTest
     public void CarouselWrapsAndShowsNameLockAndArrows()
     {
         Launch();
+        Assert.False(Start.m_MissionLock.enabled || Start.m_Prev.enabled);
         Send("Window_Start", "Btn_MissionNext", -1.0);
         Assert.Equal("MissionCover4", Find("Window_Start/Mission").GetComponent<Image>().sprite.name);
         Assert.Equal("Chapter 5: The gate", Text("Window_Start/MissionName"));
@@ -105,13 +106,18 @@ public class StartScreenTests : GameTest
         Send("Window_Start", "Btn_Store");
         Send("Window_Setting", "Btn_Language", 1);
         Assert.Equal("声音：开", Text("Window_Setting/SoundText"));
+        Assert.Equal("Logo_Cn", Start.m_TitleImage.sprite.name);
+        Assert.Equal("第一章 厨房", Start.m_MissionName.text);
         Assert.Equal("70金币", Text("Window_Store/Item4/TitleText"));
         Send("Window_Setting", "Btn_CloseWindow");
         Send("Window_Store", "Btn_CloseWindow");
         EnterMission(0);
         Send("Window_Common", "Btn_Setting");
+        GameManager.Instance.GoTo(1);
+        Send("Window_Setting", "Btn_Language", 2);
         Send("Window_Setting", "Btn_BackToStart");
         Assert.True(Active("Window_Start"));
+        Assert.Equal("Chapter 2: The garden", Text("Window_Start/MissionName"));
         Assert.False(Active("Mission1(Clone)") || Active("Window_Bag"));
     }
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// 确认窗口: a message with confirm (and cancel where there is a choice). Gold granted or taken here
-/// is shown in the store at once.
+/// is shown in the store and the tips window at once.
 /// </summary>
 public class Window_CW : WindowBase
 {
@@ -36,6 +36,11 @@ public class Window_CW : WindowBase
         if (store != null)
         {
             store.m_GoldCount.text = GameDataManager.Gold.ToString();
+        }
+        Window_Tips tips = WindowManager.Instance.GetWindow<Window_Tips>(WindowName.Window_Tips);
+        if (tips != null)
+        {
+            tips.m_GoldCountText.text = GameDataManager.Gold.ToString();
         }
     }
 

@@ -37,6 +37,7 @@ public class Window_Start : WindowBase
     }
     private void Start()
     {
+        NotificationCenter.Instance.addObserver(Data => RefreshLanguage(), this, NotificationName.RefreshLanguage);
 
         CoroutineManager.Instance.DelayStart(1f, () =>
         {
@@ -66,6 +67,10 @@ public class Window_Start : WindowBase
 
             });
         });
+    }
+    private void OnDestroy()
+    {
+        NotificationCenter.Instance.RemoveObserver(this);
     }
     public override void Open()
     {
