@@ -8,6 +8,7 @@ public class GoldTests : GameTest
     public void StoreShowsGoldItemsPricesAndThePromotionCountdown()
     {
         Launch();
+        Seconds(600);
         Send("Window_Start", "Btn_Store");
         Assert.Equal("3", Text("Window_Store/Gold/Count"));
         Assert.Equal("Store", Text("Window_Store/Title"));
@@ -17,6 +18,10 @@ public class GoldTests : GameTest
         Assert.StartsWith("03:5", time);
         Seconds(2);
         Assert.NotEqual(time, Text("Window_Store/Item2/TimeText"));
+        GameDataManager.SaveSetting("BuyGift", false.ToString());
+        Send("Window_Store", "Btn_CloseWindow");
+        Send("Window_Start", "Btn_Store");
+        Assert.True(Active("Window_Store/Item1"));
         GameDataManager.SaveSetting("BuyGift", "1");
         GameDataManager.SaveSetting("BuyPromotion", "1");
         Send("Window_Store", "Btn_CloseWindow");
@@ -35,6 +40,8 @@ public class GoldTests : GameTest
         Assert.True(Logged("购买失败!"));
         Assert.Equal(3, GameDataManager.Gold);
         IAPManager.Instance.AnswerPaid = true;
+        Send("Window_Store", "Btn_CloseWindow");
+        Send("Window_Start", "Btn_Store");
         Click("Window_Store/Item3");
         Assert.Equal(13, GameDataManager.Gold);
         Assert.Equal("You got 10 gold", Text("Window_CW/Content"));

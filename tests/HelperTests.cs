@@ -93,6 +93,8 @@ public class HelperTests : GameTest
         bool late = false, next = false;
         CoroutineManager.Instance.DelayStart(0.5f, () => late = true);
         CoroutineManager.Instance.DelayStart(5, () => next = true);
+        Frames(4);
+        Assert.False(next);
         Frames(1);
         Assert.True(next);
         Assert.False(late);

@@ -262,6 +262,12 @@ public class MissionTests : GameTest
         Click("M1Key");
         Assert.Equal("M1KeyBig", Find("BagPop(Clone)/Big").GetComponent<Image>().sprite.name);
         Send("BagPop(Clone)", "Btn_Close");
+        Send("Mission1(Clone)", "Btn_OpenPop", "Pop1BedDown");
+        MissionManager.Instance.ClearAll();
+        Frames(1);
+        Click("M1Key");
+        Send("BagPop(Clone)", "Btn_Close");
+        Assert.False(Active("PopsBg"));
         Bag.UseItem(false);
         Assert.False(Bag.IsSelect("M1Key"));
         Frames(1);

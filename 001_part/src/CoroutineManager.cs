@@ -56,9 +56,10 @@ public class CoroutineManager : MonoBehaviour
 
     IEnumerator Delay(int Frame, Action Action)
     {
-        // Yielding a plain int only waits one frame whatever its value, so Frame does not set the
-        // delay length.
-        yield return Frame;
+        for (int i = 0; i < Frame; i++)
+        {
+            yield return null;
+        }
         Action();
     }
 

@@ -438,9 +438,8 @@ public static class GameDataManager
         string outStr;
         if (m_SettingDic.TryGetValue(Key, out outStr))
         {
-            // Any non-empty stored text counts as true, including "False"; this differs from the
-            // string comparisons used by the properties.
-            return !string.IsNullOrEmpty(outStr);
+            // Any non-empty stored text counts as true, except "False" as bool.ToString writes it.
+            return !string.IsNullOrEmpty(outStr) && outStr != false.ToString();
         }
         return defaultValue;
     }

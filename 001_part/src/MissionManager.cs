@@ -87,6 +87,7 @@ public class MissionManager : MonoBehaviour
         m_BagPopDic.Clear();
         m_MissionDic.Clear();
         m_PopDic.Clear();
+        m_OpenedPops.Clear();
     }
 
     public void OpenMission(MissionName Name)

@@ -11,6 +11,7 @@ public class StoreItem : MonoBehaviour
     Text mTimeText;
 
     float m_TimeLeft;
+    float m_OpenTime;
 
     [HideInInspector]
     public IAPItem iapItem;
@@ -60,6 +61,7 @@ public class StoreItem : MonoBehaviour
 
             //获取还剩余时间
             m_TimeLeft = 4 * 60 * 60 - (time - lastTime);
+            m_OpenTime = Time.realtimeSinceStartup;
 
             if (m_TimeLeft < 0)
             {
@@ -80,7 +82,8 @@ public class StoreItem : MonoBehaviour
             }
         }
 
-        // Open adds a listener each call, so opening twice makes one click buy twice.
+        // Open runs at each opening of the store, so the listener is removed before it is added.
+        gameObject.GetComponent<Button>().onClick.RemoveListener(BuyProduct);
         gameObject.GetComponent<Button>().onClick.AddListener(BuyProduct);
 
         LanguageTitle();
@@ -114,9 +117,8 @@ public class StoreItem : MonoBehaviour
     {
         if (mTimeText != null && gameObject.activeInHierarchy)
         {
-            // Subtracts seconds since app start, so the countdown restarts from m_TimeLeft at each
-            // launch; e.g. 3600 left and 600 seconds running shows 00:50:00.
-            int timeNow = (int)(m_TimeLeft - Time.realtimeSinceStartup);
+            // Counts down from m_TimeLeft by the seconds since the store item was opened.
+            int timeNow = (int)(m_TimeLeft - (Time.realtimeSinceStartup - m_OpenTime));
 
             if (m_TimeLeft > 0 && timeNow > 0)
             {
