@@ -27,7 +27,7 @@ public class AssetBundleManager
     /// <summary>
     /// True while any bundle is still loading.
     /// </summary>
-    public bool IsLoadAseetBundle
+    public bool IsLoadAssetBundle
     {
         get { return m_LoadingCount > 0; }
     }

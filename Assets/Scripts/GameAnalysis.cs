@@ -190,7 +190,7 @@ public static class GameAnalysis
         dic.Add("打开了更多游戏", 1);
         TalkingDataGA.OnEvent("打开了更多游戏", dic);
     }
-    public static void VideoCanael()
+    public static void VideoCancel()
     {
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic.Add("取消看视频", 1);
@@ -237,7 +237,7 @@ public static class GameAnalysis
         TalkingDataGA.OnEvent("开始结案", dic);
     }
     //结案失败后上了流程
-    public static void CloseCaseFilad(String FlowID)
+    public static void CloseCaseFailed(String FlowID)
     {
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic.Add("结案流程FlowID", FlowID);

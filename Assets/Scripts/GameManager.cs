@@ -193,7 +193,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator WaitForLoadAllAssetBundles()
     {
-        while (AssetBundleManager.Instance.IsLoadAseetBundle)
+        while (AssetBundleManager.Instance.IsLoadAssetBundle)
         {
             yield return 0;
         }

@@ -19,7 +19,7 @@ public class TipItem : MonoBehaviour
         gameObject.SetActive(true);
         m_CoverImage.sprite = Sprite;
         m_NameID = NameID;
-        RefershName();
+        RefreshName();
         UnLockTip();
     }
 
@@ -30,7 +30,7 @@ public class TipItem : MonoBehaviour
         m_LockGo.SetActive(true);
     }
 
-    public void RefershName()
+    public void RefreshName()
     {
         m_NameText.text = LanguageManager.Instance.GetText(m_NameID);
     }

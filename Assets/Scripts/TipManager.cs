@@ -180,7 +180,7 @@ public class TipManager : MonoBehaviour
         return alreadyBuyTipIds;
     }
 
-    public void ShortGameTips()
+    public void SortGameTips()
     {
         m_GameTips.Sort((a, b) =>
         {

@@ -277,7 +277,7 @@ public class Window_AlreadyBuyTip : WindowBase
         m_MissionId = id;
 
         // Sorting before ShowTyep keeps the order seen by the browser the same as saved order.
-        TipManager.Instance.ShortGameTips();
+        TipManager.Instance.SortGameTips();
         ShowTyep();
         m_TitleText.text = LanguageManager.Instance.GetText("126");
 

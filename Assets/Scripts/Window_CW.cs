@@ -78,7 +78,7 @@ public class Window_CW : WindowBase
                 }
                 else
                 {
-                    GameAnalysis.VideoCanael();
+                    GameAnalysis.VideoCancel();
                 }
             });
         }, true);

@@ -1,7 +1,7 @@
 using Norvario.SDK;
 
 /// <summary>
-/// 首充礼包: the one-time purchase pack. Its StoreItem's result goes to Window_Store.BuyPuoductCall.
+/// 首充礼包: the one-time purchase pack. Its StoreItem's result goes to Window_Store.BuyProductCall.
 /// </summary>
 public class Window_FirstBuy : WindowBase
 {
@@ -15,7 +15,7 @@ public class Window_FirstBuy : WindowBase
     public override void Init(WindowName Name)
     {
         base.Init(Name);
-        m_StoreItem.OnBuyCallBack = BuyPuoductCall;
+        m_StoreItem.OnBuyCallBack = BuyProductCall;
     }
 
     public override void Open()
@@ -24,7 +24,7 @@ public class Window_FirstBuy : WindowBase
         m_StoreItem.Open();
     }
 
-    void BuyPuoductCall(bool isSuss, IAPResult iAPResult, StoreItem storeItem)
+    void BuyProductCall(bool isSuss, IAPResult iAPResult, StoreItem storeItem)
     {
         Window_Store storeWindow = Window_Store.GetWindow();
         if (storeWindow == null)
@@ -32,7 +32,7 @@ public class Window_FirstBuy : WindowBase
             storeWindow = Window_Store.OpenWindow();
             WindowManager.Instance.CloseWindow(WindowName.Window_Store);
         }
-        storeWindow.BuyPuoductCall(isSuss, iAPResult, storeItem);
+        storeWindow.BuyProductCall(isSuss, iAPResult, storeItem);
         if (isSuss)
         {
             Close();

@@ -56,11 +56,11 @@ public class Window_Start : WindowBase
                     Window_Store storeWindow = Window_Store.GetWindow();
                     if (storeWindow != null)
                     {
-                        storeWindow.BuyPuoductCall(true, iapresult, null);
+                        storeWindow.BuyProductCall(true, iapresult, null);
                     }
                     else
                     {
-                        Window_Store.OpenWindow().BuyPuoductCall(true, iapresult, null);
+                        Window_Store.OpenWindow().BuyProductCall(true, iapresult, null);
                         WindowManager.Instance.CloseWindow(WindowName.Window_Store);
                     }
                 }

@@ -25,7 +25,7 @@ public class Window_Store : WindowBase
 
         for (int i = 0; i < m_StoreItems.Length; i++)
         {
-            m_StoreItems[i].OnBuyCallBack = BuyPuoductCall;
+            m_StoreItems[i].OnBuyCallBack = BuyProductCall;
         }
     }
     public override void Open()
@@ -77,7 +77,7 @@ public class Window_Store : WindowBase
         m_BtnFreeGoldText.SetText(TextID.BtnFreeGold);
         m_NowLanguage = GameDataManager.Language;
     }
-    public void BuyPuoductCall(bool isSuss, IAPResult iAPResult, StoreItem storeItem)
+    public void BuyProductCall(bool isSuss, IAPResult iAPResult, StoreItem storeItem)
     {
         if (isSuss)
         {

@@ -66,7 +66,7 @@ public class Window_Tips : WindowBase
 
         for (int i = 0; i < m_TipItemPool.Count; i++)
         {
-            m_TipItemPool[i].RefershName();
+            m_TipItemPool[i].RefreshName();
         }
         m_NowLanguage = GameDataManager.Language;
     }
