@@ -54,22 +54,22 @@ public class AdManager : MonoBehaviour
         selfClueObj.gameObject.GetComponent<Button>().onClick.AddListener(Btn_BgTouch);
     }
 
-    private float attackTimer = 0;
+    private float nextUpdateTime = 0;
 
     void Update()
     {
         // Runs FunUpdate at most once every 3 seconds of game time; a zero timer means the next
         // frame is due.
-        float temp = attackTimer - Time.time;
+        float temp = nextUpdateTime - Time.time;
         if (temp < 0)
         {
-            attackTimer = 0;
+            nextUpdateTime = 0;
         }
 
-        if (attackTimer == 0)
+        if (nextUpdateTime == 0)
         {
             FunUpdate();
-            attackTimer = Time.time + 3;
+            nextUpdateTime = Time.time + 3;
         }
     }
 
@@ -137,8 +137,8 @@ public class AdManager : MonoBehaviour
                 RectTransform tran = (RectTransform)transform;
                 // Scales the dialog by the shorter canvas side against a 640 base; for example, a
                 // 1280x720 canvas gives 720/640 = 1.125.
-                var cof = System.Math.Min(tran.sizeDelta.x, tran.sizeDelta.y);
-                float scale = cof / 640f;
+                var shortSide = System.Math.Min(tran.sizeDelta.x, tran.sizeDelta.y);
+                float scale = shortSide / 640f;
                 // Skips the scale when the layout isn't sized yet, since a zero scale would make
                 // the dialog invisible.
                 if (scale > 0)

@@ -153,7 +153,7 @@ public class GameManager : MonoBehaviour
         }
         GameDataManager.IsShowAd = true;
 
-        string now = GameDataManager.GetSetttingData("YesterdayTime", "0#0#0");
+        string lastTime = GameDataManager.GetSetttingData("YesterdayTime", "0#0#0");
 
         int year = System.DateTime.Now.Year;
 
@@ -162,16 +162,16 @@ public class GameManager : MonoBehaviour
         // Day holds the day of the year (1 to 366), not the day of the month.
         int day = System.DateTime.Now.DayOfYear;
 
-        string[] NowTimes = now.Split('#');
-        int YaerOld, MonthOld, DayOld;
+        string[] LastTimes = lastTime.Split('#');
+        int YearOld, MonthOld, DayOld;
 
-        int.TryParse(NowTimes[0], out YaerOld);
-        int.TryParse(NowTimes[1], out MonthOld);
-        int.TryParse(NowTimes[2], out DayOld);
+        int.TryParse(LastTimes[0], out YearOld);
+        int.TryParse(LastTimes[1], out MonthOld);
+        int.TryParse(LastTimes[2], out DayOld);
         // Daily ad counters reset whenever any stored part is lower than today's. For example,
         // stored 2024#12#366 and today 2025#1#1: the year is greater, so they reset. The default
         // "0#0#0" always resets on the first run.
-        if (year > YaerOld || month > MonthOld || day > DayOld)
+        if (year > YearOld || month > MonthOld || day > DayOld)
         {
             GameDataManager.MissionShowAdCount = 8;
             GameDataManager.UnLockMitiAdCount = 5;

@@ -198,8 +198,8 @@ public class Mission1 : MissionBase
         {
             // If all three stones are held but not yet placed, tip 2051 is shown; otherwise tip
             // 2045.
-            bool m_GetXia = GameDataManager.GetOpreationData("GetM1StoneBlue") && GameDataManager.GetOpreationData("GetM1StoneGreen") && GameDataManager.GetOpreationData("GetM1StoneRed");
-            if(m_GetXia)
+            bool m_GetAllStones = GameDataManager.GetOpreationData("GetM1StoneBlue") && GameDataManager.GetOpreationData("GetM1StoneGreen") && GameDataManager.GetOpreationData("GetM1StoneRed");
+            if(m_GetAllStones)
             {
                 UIRoot.Instance.ShowTop("2051");
             }

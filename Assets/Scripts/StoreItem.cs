@@ -21,7 +21,7 @@ public class StoreItem : MonoBehaviour
     void Start()
     {
         NotificationCenter.Instance.addObserver(RefreshPrice, this, NotificationName.RefreshGlod);
-        NotificationCenter.Instance.addObserver(RefreshLanganger, this, NotificationName.RefreshLanguage);
+        NotificationCenter.Instance.addObserver(RefreshLanguage, this, NotificationName.RefreshLanguage);
     }
     void OnDestroy()
     {
@@ -92,7 +92,7 @@ public class StoreItem : MonoBehaviour
         iapItem = IAPManager.Instance.GetIAPItemByID(m_ID);
     }
 
-    void RefreshLanganger(object obj)
+    void RefreshLanguage(object obj)
     {
         LanguageTitle();
     }
@@ -144,11 +144,11 @@ public class StoreItem : MonoBehaviour
     /// <summary>
     /// Results are forwarded to OnBuyCallBack; without one the purchase result is only logged.
     /// </summary>
-    void BuyResult(int ID, bool isSuss, IAPResult m_iapItem)
+    void BuyResult(int ID, bool isSuss, IAPResult iapResult)
     {
         if (OnBuyCallBack != null)
         {
-            OnBuyCallBack(isSuss, m_iapItem, this);
+            OnBuyCallBack(isSuss, iapResult, this);
         }
         else {
             Debug.LogError("-----------请设置 OnBuyCallBack 回调!---------------");

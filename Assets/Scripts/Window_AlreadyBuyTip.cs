@@ -80,7 +80,7 @@ public class Window_AlreadyBuyTip : WindowBase
     /// <summary>
     /// 选择显示提示还是购买提示
     /// </summary>
-    void ShowTyep()
+    void ShowType()
     {
         // Shows the browser if this mission has any bought tip, otherwise offers the first buyable
         // one; with none, both panels stay hidden.
@@ -92,7 +92,7 @@ public class Window_AlreadyBuyTip : WindowBase
         }
         else
         {
-            TipsInfo info = EnterFisrtTip();
+            TipsInfo info = EnterFirstTip();
             if (info == null)
             {
                 tipPanel.SetActive(false);
@@ -251,7 +251,7 @@ public class Window_AlreadyBuyTip : WindowBase
                 }
             }
 
-            RefreshToalGold();
+            RefreshTotalGold();
         }
         else
         {
@@ -276,9 +276,9 @@ public class Window_AlreadyBuyTip : WindowBase
         int id = (int)(MissionManager.Instance.m_MissionNow.m_MissionName + 1);
         m_MissionId = id;
 
-        // Sorting before ShowTyep keeps the order seen by the browser the same as saved order.
+        // Sorting before ShowType keeps the order seen by the browser the same as saved order.
         TipManager.Instance.SortGameTips();
-        ShowTyep();
+        ShowType();
         m_TitleText.text = LanguageManager.Instance.GetText("126");
 
         UpdateTotalGold();
@@ -327,10 +327,10 @@ public class Window_AlreadyBuyTip : WindowBase
         {
             string id = nowMisAreadyBuyTipIDs[index];
             TipsInfo info = TipManager.Instance.GetTipInfoByID(id);
-            Sprite texture = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, info.PicName);
-            m_TipImage.sprite = texture;
+            Sprite sprite = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, info.PicName);
+            m_TipImage.sprite = sprite;
             // Keeps the image at the sprite's own width/height ratio, e.g. 800x600 gives 1.333.
-            m_AspectRatioFitter.aspectRatio = texture.textureRect.width / texture.textureRect.height;
+            m_AspectRatioFitter.aspectRatio = sprite.textureRect.width / sprite.textureRect.height;
             m_TipImageConent.anchoredPosition = Vector2.zero;
             m_PicName.text = info.ID;
 
@@ -430,7 +430,7 @@ public class Window_AlreadyBuyTip : WindowBase
                 }
                 else
                 {
-                    // Gold is deducted before saving so the new total is shown by RefreshToalGold.
+                    // Gold is deducted before saving so the new total is shown by RefreshTotalGold.
                     int price = nextBuy.Gold;
                     int totalPrice = GameDataManager.Gold - price;
                     GameDataManager.Gold = totalPrice;
@@ -439,7 +439,7 @@ public class Window_AlreadyBuyTip : WindowBase
                     SaveTipData(nextBuy.ID);
                     NowUnlockImage(nextBuy.ID);
 
-                    RefreshToalGold();
+                    RefreshTotalGold();
                     nextBuy = CheckBuy();
                     if (nextBuy != null)
                     {
@@ -472,14 +472,14 @@ public class Window_AlreadyBuyTip : WindowBase
     TipsInfo CheckBuy()
     {
         TipsInfo nextBuy = null;
-        List<TipsInfo> m_currMissonTipIds = TipManager.Instance.GetNowMissionAllTipsInfo(m_MissionId);
-        if (m_currMissonTipIds != null)
+        List<TipsInfo> missionTips = TipManager.Instance.GetNowMissionAllTipsInfo(m_MissionId);
+        if (missionTips != null)
         {
-            for (int i = 0; i < m_currMissonTipIds.Count; i++)
+            for (int i = 0; i < missionTips.Count; i++)
             {
-                if (IsCanBuy(m_currMissonTipIds[i].ID) && !TipManager.Instance.IsUnLock(m_currMissonTipIds[i].ID))
+                if (IsCanBuy(missionTips[i].ID) && !TipManager.Instance.IsUnLock(missionTips[i].ID))
                 {
-                    nextBuy = m_currMissonTipIds[i];
+                    nextBuy = missionTips[i];
                     break;
                 }
             }
@@ -547,7 +547,7 @@ public class Window_AlreadyBuyTip : WindowBase
         TipManager.AddUnLockTip(ID);
 
     }
-    void RefreshToalGold()
+    void RefreshTotalGold()
     {
         UpdateTotalGold();
     }
@@ -585,17 +585,17 @@ public class Window_AlreadyBuyTip : WindowBase
     /// <summary>
     /// 首次购买获得弹出的提示图
     /// </summary>
-    TipsInfo EnterFisrtTip()
+    TipsInfo EnterFirstTip()
     {
         TipsInfo nextBuy = null;
-        List<TipsInfo> m_currMissonTipIds = TipManager.Instance.GetNowMissionAllTipsInfo(m_MissionId);
-        if (m_currMissonTipIds != null)
+        List<TipsInfo> missionTips = TipManager.Instance.GetNowMissionAllTipsInfo(m_MissionId);
+        if (missionTips != null)
         {
-            for (int i = 0; i < m_currMissonTipIds.Count; i++)
+            for (int i = 0; i < missionTips.Count; i++)
             {
-                if (IsCanBuy(m_currMissonTipIds[i].ID))
+                if (IsCanBuy(missionTips[i].ID))
                 {
-                    nextBuy = m_currMissonTipIds[i];
+                    nextBuy = missionTips[i];
                     break;
                 }
             }
@@ -619,7 +619,7 @@ public class Window_AlreadyBuyTip : WindowBase
     /// </summary>
     public void OnBtnBuyPuzzles()
     {
-        TipsInfo nextBuy = EnterFisrtTip();
+        TipsInfo nextBuy = EnterFirstTip();
         if (nextBuy != null)
         {
             int price = nextBuy.Gold;
@@ -632,9 +632,9 @@ public class Window_AlreadyBuyTip : WindowBase
 
                 OnTipBuyAnalysis(nextBuy.ID, price);
 
-                // Re-runs ShowTyep so the newly bought tip switches the window to the browser.
-                ShowTyep();
-                RefreshToalGold();
+                // Re-runs ShowType so the newly bought tip switches the window to the browser.
+                ShowType();
+                RefreshTotalGold();
             }
             else
             {

@@ -9,9 +9,9 @@ public class Window_Anim : WindowBase
             LoadAsset<GameObject>(AssetBundleNames.prefabs, AnimName);
 
         // The animation becomes a child of this window so Close can destroy it.
-        Transform animTraans = GameObject.Instantiate(animObj).transform;
-        animTraans.SetParent(this.GetRectTransform());
-        animTraans.localScale = Vector3.one;
+        Transform animTrans = GameObject.Instantiate(animObj).transform;
+        animTrans.SetParent(this.GetRectTransform());
+        animTrans.localScale = Vector3.one;
 
         WindowManager.Instance.CloseWindow(WindowName.Window_Common);
     }
