@@ -60,8 +60,7 @@ public class AdManager : MonoBehaviour
     {
         // Runs FunUpdate at most once every 3 seconds of game time; a zero timer means the next
         // frame is due.
-        float temp = nextUpdateTime - Time.time;
-        if (temp < 0)
+        if (nextUpdateTime - Time.time < 0)
         {
             nextUpdateTime = 0;
         }
@@ -143,7 +142,7 @@ public class AdManager : MonoBehaviour
                 // the dialog invisible.
                 if (scale > 0)
                 {
-                    NoNetWorkTipTran.localScale = new Vector3(1f * scale, 1f * scale, 1);
+                    NoNetWorkTipTran.localScale = new Vector3(scale, scale, 1);
                 }
             }
         }

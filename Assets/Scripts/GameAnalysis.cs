@@ -151,8 +151,7 @@ public static class GameAnalysis
         var iapItem = IAPManager.Instance.GetIAPItemByID(ID);
         if (NorvarioSDK.Instance.m_IAPtype == IAPTYPE.AiBei || NorvarioSDK.Instance.m_IAPtype == IAPTYPE.LorroFen)
         {
-            int BuyNum = 0;
-            BuyNum = IAPManager.Instance.GetBuyNumByID(ID);
+            int BuyNum = IAPManager.Instance.GetBuyNumByID(ID);
             String str = "商品_" + iapItem.CN_Describe;
             TDGAVirtualCurrency.OnChargeRequest(nowBuyOrderId, str, price2, "CNY", BuyNum, channel);
         }

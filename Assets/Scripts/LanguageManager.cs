@@ -53,7 +53,7 @@ public class LanguageManager
 
         LanguageGameDatas = AssetBundleManager.Instance.LoadAsset<TextAsset>(AssetBundleNames.gamedatas, "ChatTexts");
         GameDatas gameDatas2 = JsonUtility.FromJson<GameDatas>(LanguageGameDatas.text);
-        Dictionary<string, int> Group = new System.Collections.Generic.Dictionary<string, int>();
+        Dictionary<string, int> Group = new Dictionary<string, int>();
         for (int i = 0; i < gameDatas2.Infos.Length; i++)
         {
             m_TextDic.Add(gameDatas2.Infos[i].Texts[0], gameDatas2.Infos[i].Texts[GameDataManager.Language]);

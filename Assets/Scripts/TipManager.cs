@@ -326,8 +326,7 @@ public class TipsInfo
     /// </summary>
     public int GetMissionId()
     {
-        string _id = ID;
-        string[] headAndTail = _id.Split('_');
+        string[] headAndTail = ID.Split('_');
         string start = headAndTail[0];
         int missionId = 0;
         int.TryParse(start, out missionId);

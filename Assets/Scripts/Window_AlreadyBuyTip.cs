@@ -74,7 +74,7 @@ public class Window_AlreadyBuyTip : WindowBase
     bool IsNowMissionAreadyBuyTip()
     {
         List<string> alreadyBuyTipIds = TipManager.Instance.GetMissionAreadyBuyTips(m_MissionId);
-        return (alreadyBuyTipIds.Count > 0) ? true : false;
+        return alreadyBuyTipIds.Count > 0;
     }
 
     /// <summary>
@@ -311,7 +311,7 @@ public class Window_AlreadyBuyTip : WindowBase
     /// </summary>
     public void NowUnlockImage(string ID)
     {
-        nowMisAreadyBuyTipIDs.Insert(nowIndex, ID.ToString());
+        nowMisAreadyBuyTipIDs.Insert(nowIndex, ID);
 
         ShowImage(nowIndex);
         if (nowMisAreadyBuyTipIDs.Count > 0)
@@ -345,7 +345,7 @@ public class Window_AlreadyBuyTip : WindowBase
     {
         for (int i = 0; i < nowMisAreadyBuyTipIDs.Count; i++)
         {
-            if (nowMisAreadyBuyTipIDs[i].Equals(id.ToString()))
+            if (nowMisAreadyBuyTipIDs[i].Equals(id))
             {
                 ShowImage(i);
                 nowIndex = i;
@@ -432,8 +432,7 @@ public class Window_AlreadyBuyTip : WindowBase
                 {
                     // Gold is deducted before saving so the new total is shown by RefreshTotalGold.
                     int price = nextBuy.Gold;
-                    int totalPrice = GameDataManager.Gold - price;
-                    GameDataManager.Gold = totalPrice;
+                    GameDataManager.Gold -= price;
 
                     OnTipBuyAnalysis(nextBuy.ID, price);
                     SaveTipData(nextBuy.ID);
@@ -625,8 +624,7 @@ public class Window_AlreadyBuyTip : WindowBase
             int price = nextBuy.Gold;
             if (GameDataManager.Gold >= price)
             {
-                int totalPrice = GameDataManager.Gold - price;
-                GameDataManager.Gold = totalPrice;
+                GameDataManager.Gold -= price;
 
                 SaveTipData(nextBuy.ID);
 

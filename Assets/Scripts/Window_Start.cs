@@ -30,10 +30,9 @@ public class Window_Start : WindowBase
         }
 
         m_MissionImage.sprite = m_MissionSprites[m_SelectIndex];
-        RectTransform rectTransform = m_MaskTrans;
-        Vector3 scale = UIRoot.Instance.m_FullScreenScale;
+                Vector3 scale = UIRoot.Instance.m_FullScreenScale;
         m_BgTrans.localScale = scale;
-        rectTransform.localScale = scale;
+        m_MaskTrans.localScale = scale;
     }
     private void Start()
     {
